@@ -1,0 +1,9 @@
+namespace YMMJSONUtils {
+	public enum FloatSize {
+		/// <summary>
+		/// Double is zero, so the default size is Double.
+		/// </summary>
+		Double,
+		Single
+	}
+}
