@@ -1,3 +1,5 @@
+using MibeRix.Melravex.React;
+
 /// <summary>
 /// Name identifies the variable; React is settable alongside Value.
 /// </summary>

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using MibeRix.Melravex.React;
 using UnityEngine;
 
 namespace BadBump
@@ -63,6 +64,7 @@ namespace BadBump
             IsPauseLevel.Value = true;
             poolPlayers.CountPlayers.OnChange += CheckGameOver;
             ShowLevel();
+            Toolbox.GetManager<AnalyticEvents>().Open();
             countRun++;
             StartCoroutine(UpdateGameState());
         }
@@ -174,6 +176,7 @@ namespace BadBump
             microTutorialUI.SetActive(false);
             IsPauseLevel.Value = false;
             IsCompleteLevel.Value = false;
+            Toolbox.GetManager<AnalyticEvents>().StarLevel();
         }
         /// <summary>
         /// The verdict waits two seconds in db so the burst effects can play out.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MibeRix.Melravex.React;
 using UnityEngine;
 
 namespace BadBump

@@ -1,0 +1,7 @@
+public class TimerManager : AbstractManager
+{
+    public override void OnInit()
+    {
+
+    }
+}
