@@ -19,9 +19,9 @@ namespace BadBump
         void Update()
         {
             // The level scrolls only while the level is unpaused, not complete, and the roof is
-            // still at or above the top of the view.
+            // still above the top of the view.
             bool isUp = gameState.IsPauseLevel.Value == false && !gameState.IsCompleteLevel.Value &&
-                finishObject.Roof.position.y >= Camera.main.orthographicSize;
+                finishObject.Roof.position.y > Camera.main.orthographicSize;
             if (isUp)
             {
                 // position counts total distance scrolled; the transform moves down by the same
