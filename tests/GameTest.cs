@@ -35,7 +35,10 @@ namespace Tests
         {
             Console.SetOut(console);
             Engine.Reset();
-            Directory.Delete(Application.persistentDataPath, true);
+            if (Directory.Exists(Application.persistentDataPath))
+            {
+                Directory.Delete(Application.persistentDataPath, true);
+            }
         }
 
         /// <summary>
