@@ -98,8 +98,7 @@ namespace Example
         /// </summary>
         private static void Click(string name, Vector3 position)
         {
-            var target = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-                .FirstOrDefault(o => o.name == name || o.name == name + "(Clone)");
+            var target = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
             if (target == null)
             {
                 Console.WriteLine("Nothing named " + name + " is on the screen");
