@@ -25,6 +25,7 @@ namespace Tests
             Assert.False(Manager<GameState>().IsPauseLevel.Value);
             Assert.Null(GameObject.Find("MicroTutorial"));
             Assert.Equal(8, Score.Instance.score);
+            Assert.Equal("8", Find<Text>("Score").text);
             Assert.InRange(Find<Image>("Progress").fillAmount, 0.2f, 1f);
             Assert.All(Blobs, b => Assert.InRange(b.transform.position.y, -6.5f, -5.5f));
             Run("frames 100");

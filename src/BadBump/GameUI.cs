@@ -28,6 +28,7 @@ namespace BadBump
         {
             // GetPercents is on a 0–100 scale and fillAmount on 0–1, so 45 becomes 0.45.
             levelProgress.fillAmount = percent.GetPercents()/100f;
+            scoreCurrent.text = Score.Instance.score.ToString();
 
             if(oldLevelCurrentNum != levelManager.currentLevelNum)
             {
