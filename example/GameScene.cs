@@ -69,6 +69,7 @@ namespace Example
             Label<Text>("Hint", tutorial.transform, 270, 300, "Press and drag to steer the blobs");
             gameState.GameUI = gameUi;
             gameState.microTutorialUI = tutorial;
+            tutorial.SetActive(false); // shown by GameState with a level
 
             Add<GDPRPolicyManager>(Make("GDPRPolicyManager", scene.transform)).urls = new List<GDPRPolicyManager.URL>
             {

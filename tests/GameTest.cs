@@ -27,6 +27,7 @@ namespace Tests
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "badbump-tests", Guid.NewGuid().ToString());
             SetRegion("");
             Appodeal.SkipRewardedVideo = false;
+            Application.platform = RuntimePlatform.Android;
             AppMetrica.Instance.Events.Clear();
             Console.SetOut(Output);
         }

@@ -70,6 +70,21 @@ namespace Tests
             Run("frames 1");
 
             Assert.DoesNotContain("[Appodeal] show", Output.ToString());
+
+            var adFree = new GameObject("AdFree").AddComponent<AdManager>();
+            adFree.Init(true);
+            adFree.OnPolicy(true);
+            Assert.False(adFree.ShowInterstitialVideo());
+        }
+
+        [Fact]
+        public void OnAnIosDeviceTheAdNetworksReadTheIosIds()
+        {
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            Program.Start();
+
+            Assert.Contains("[AdMob] Initialize ca-app-pub-0000000000000000~1000000000", Output.ToString());
+            Assert.Contains("[Appodeal] initialize 1000000000000000000000000000000000000000000000000 ", Output.ToString());
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace BadBump
         void Start()
         {
             // A level already placed in the scene for testing is used as is; otherwise the saved
-            // level loads, and if none exists the finish screen opens.
+            // level loads, and if none exists the finish screen opens and no level is shown.
             if (levelManager.IsTestLevel == false)
             {
                 var currentLevel = levelManager.LoadCurrentLevel();
@@ -63,7 +63,10 @@ namespace BadBump
             // tutorial.
             IsPauseLevel.Value = true;
             poolPlayers.CountPlayers.OnChange += CheckGameOver;
-            ShowLevel();
+            if (levelManager.CurrentLevel != null)
+            {
+                ShowLevel();
+            }
             Toolbox.GetManager<AnalyticEvents>().Open();
             countRun++;
             StartCoroutine(UpdateGameState());

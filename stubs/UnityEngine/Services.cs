@@ -84,10 +84,21 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isPlaying => true;
 
+        /// <summary>
+        /// The device the game runs on: Android unless the host sets another.
+        /// </summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
         public static string persistentDataPath { get; set; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BadBump");
 
         public static void OpenURL(string url) => Console.WriteLine("[Application] OpenURL " + url);
+    }
+
+    public enum RuntimePlatform
+    {
+        Android,
+        IPhonePlayer
     }
 
     public enum DeviceType

@@ -75,7 +75,7 @@ namespace MibeRix.Ads
 
         public void OnPolicy(bool accept)
         {
-            currentNetwork.OnPolicy(accept);
+            currentNetwork?.OnPolicy(accept);
         }
 
         /// <summary>
@@ -112,9 +112,9 @@ namespace MibeRix.Ads
                         {
                             dispatcher.dispatchChange(changes[i], changes[i].type);
                         }
-                        catch
+                        catch (Exception e)
                         {
-                            Debug.Log("[AdManager] Eror Dispatcher Send");
+                            Debug.LogError("[AdManager] Eror Dispatcher Send " + e);
                         }
                     }
 

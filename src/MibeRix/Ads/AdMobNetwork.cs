@@ -59,8 +59,8 @@ namespace MibeRix.Ads
         
         public void Init(SimpleJSON.JSONNode paramsJson)
         {
-            // Always reads the ANDROID entries of the config, whatever platform the game runs on.
-            platformKey = (ANDROID);
+            // Reads the IOS entries of the config on an iOS device, the ANDROID entries elsewhere.
+            platformKey = Application.platform == RuntimePlatform.IPhonePlayer ? IOS : ANDROID;
 
             // A parse error is only logged, so MobileAds.Initialize below still runs with whatever
             // appId was read, possibly null.
@@ -315,7 +315,6 @@ namespace MibeRix.Ads
 
             InterstitialAd interstitial = (InterstitialAd) sender;
 
-            RemoveCurrentInterstitial(interstitial);
             sendChange(AdType.INTERSTITIAL, interstitial.getAdUnitId(), AdChangeType.CLICK);
 
         }

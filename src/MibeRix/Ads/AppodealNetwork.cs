@@ -43,8 +43,8 @@ namespace MibeRix.Ads
         
         public void Init(SimpleJSON.JSONNode paramsJson)
         {
-            // Always reads the ANDROID key, whatever the platform.
-            platformKey = (ANDROID);
+            // Reads the IOS key on an iOS device, the ANDROID key elsewhere.
+            platformKey = Application.platform == RuntimePlatform.IPhonePlayer ? IOS : ANDROID;
 
             try
             {

@@ -47,20 +47,20 @@ namespace MibeRix.Analytic
             string lastDateString = PlayerPrefs.GetString(prefix + "LastDateTime");
             DateTime lastDateTime = DateTime.Now;
             DateTime curDateTime = DateTime.Now;
-            // Stored reference is 4:00 of the launch's calendar date, not midnight.
-            DateTime curDateDay4 = new DateTime(curDateTime.Year, curDateTime.Month, curDateTime.Day, 4, 0, 0);
+            // Stored reference is the last 4:00 at or before the launch, not midnight: a day runs
+            // from 4:00 to 4:00.
+            DateTime curDateDay4 = curDateTime.AddHours(-4).Date.AddHours(4);
             if (!string.IsNullOrEmpty(lastDateString))
             {
                 lastDateTime = DateTime.Parse(lastDateString, culture);
             }
             else
             {
-                // First run: the reference is today's 4:00.
+                // First run: the reference is the last 4:00.
                 PlayerPrefs.SetString(prefix + "LastDateTime", curDateDay4.ToString(culture));
                 lastDateTime = curDateDay4;
             }
-            // Whole days since the reference, truncated: 30 hours gives 1, 23 gives 0, and a
-            // launch before 4:00 gives a negative fraction that truncates to 0.
+            // Whole days since the reference, truncated: 30 hours gives 1, 23 gives 0.
             int deltaDay = (int)(curDateTime - lastDateTime).TotalDays;
             if (deltaDay == 0)
             {
