@@ -8,7 +8,7 @@ namespace AppodealAds.Unity.Api
     public class Appodeal
     {
         public const int INTERSTITIAL = 3;
-        public const int BANNER = 8;
+        public const int BANNER_BOTTOM = 8;
         public const int REWARDED_VIDEO = 128;
 
         public enum LogLevel
@@ -23,7 +23,7 @@ namespace AppodealAds.Unity.Api
         /// </summary>
         public static bool SkipRewardedVideo;
 
-        private static readonly int[] types = { INTERSTITIAL, REWARDED_VIDEO, BANNER };
+        private static readonly int[] types = { INTERSTITIAL, REWARDED_VIDEO, BANNER_BOTTOM };
         private static readonly List<string> disabledNetworks = new List<string>();
         private static IRewardedVideoAdListener rewardedListener;
         private static IInterstitialAdListener interstitialListener;
@@ -124,7 +124,7 @@ namespace AppodealAds.Unity.Api
                 return false;
             }
 
-            if (type == BANNER)
+            if (type == BANNER_BOTTOM)
             {
                 bannerShown = true;
                 bannerListener?.onBannerShown();
@@ -156,7 +156,7 @@ namespace AppodealAds.Unity.Api
 
         public static void hide(int adType)
         {
-            bool hides = (adType & BANNER) != 0 && bannerShown;
+            bool hides = (adType & BANNER_BOTTOM) != 0 && bannerShown;
             Console.WriteLine("[Appodeal] hide " + adType + (hides ? "" : " (no banner shown)"));
             bannerShown &= !hides;
         }

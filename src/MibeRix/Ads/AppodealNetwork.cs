@@ -67,7 +67,7 @@ namespace MibeRix.Ads
                 Appodeal.setLogLevel(Appodeal.LogLevel.None);
                 // Callbacks and disabled networks are set before initialize so they apply from the
                 // first load.
-                Appodeal.setAutoCache(139, false);
+                Appodeal.setAutoCache(Appodeal.INTERSTITIAL | Appodeal.BANNER_BOTTOM | Appodeal.REWARDED_VIDEO, false);
                 Appodeal.setRewardedVideoCallbacks(this);
                 Appodeal.setInterstitialCallbacks(this);
                 Appodeal.setBannerCallbacks(this);
@@ -75,8 +75,8 @@ namespace MibeRix.Ads
                 Appodeal.disableNetwork("yandex");
                 Appodeal.disableNetwork("facebook");
                 
-                // The same ad type mask, 139, is passed to setAutoCache and to initialize.
-                Appodeal.initialize(this.appKey, 139, true);
+                // The same ad types are passed to setAutoCache and to initialize.
+                Appodeal.initialize(this.appKey, Appodeal.INTERSTITIAL | Appodeal.BANNER_BOTTOM | Appodeal.REWARDED_VIDEO, true);
                 
                 InternalLog(getType().value+".Init");
             }
@@ -98,16 +98,16 @@ namespace MibeRix.Ads
             // resets the flag.
             if (isGDPRAccepted&&!isShowBanner)
             {
-                if (!Appodeal.isLoaded(8) && !Appodeal.isPrecache(8))
+                if (!Appodeal.isLoaded(Appodeal.BANNER_BOTTOM) && !Appodeal.isPrecache(Appodeal.BANNER_BOTTOM))
                 {
                     setShowBaner = true;
                     InternalLog(getType().value+".Baner.Request.Cache");
-                    Appodeal.cache(8);
+                    Appodeal.cache(Appodeal.BANNER_BOTTOM);
                 }
                 else
                 {
                     InternalLog(getType().value+".Baner.Request.Show");
-                    Appodeal.show(8);
+                    Appodeal.show(Appodeal.BANNER_BOTTOM);
                 }
             }
         }
@@ -117,10 +117,10 @@ namespace MibeRix.Ads
         {
             if (isGDPRAccepted&&!isShowBanner)
             {
-                if (Appodeal.isLoaded(8))
+                if (Appodeal.isLoaded(Appodeal.BANNER_BOTTOM))
                 {
                     InternalLog(getType().value+".Baner.Show");
-                    Appodeal.show(8);
+                    Appodeal.show(Appodeal.BANNER_BOTTOM);
                 }
             }
 
@@ -129,7 +129,7 @@ namespace MibeRix.Ads
         public void HideBanner(string title = null)
         {
             // Resets both flags, so a pending show-after-cache is cancelled too.
-            Appodeal.hide(8);
+            Appodeal.hide(Appodeal.BANNER_BOTTOM);
             isShowBanner = false;
             setShowBaner = false;
         }
@@ -140,10 +140,10 @@ namespace MibeRix.Ads
 
         public void RequestRewardedVideo(string title = null)
         {
-            if (isGDPRAccepted&&!Appodeal.isLoaded(128)
-                    && !Appodeal.isPrecache(128))
+            if (isGDPRAccepted&&!Appodeal.isLoaded(Appodeal.REWARDED_VIDEO)
+                    && !Appodeal.isPrecache(Appodeal.REWARDED_VIDEO))
             {
-                Appodeal.cache(128);
+                Appodeal.cache(Appodeal.REWARDED_VIDEO);
             }
         }
 
@@ -151,9 +151,9 @@ namespace MibeRix.Ads
         {
             bool showResult = false;
 
-            if (isGDPRAccepted&&Appodeal.isLoaded(128))
+            if (isGDPRAccepted&&Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
-                showResult = Appodeal.show(128);
+                showResult = Appodeal.show(Appodeal.REWARDED_VIDEO);
             }
 
             return showResult;
@@ -165,10 +165,10 @@ namespace MibeRix.Ads
 
         public void RequestInterstitial(string title = null)
         {
-            if (isGDPRAccepted&&!Appodeal.isLoaded(3)
-                    && !Appodeal.isPrecache(3))
+            if (isGDPRAccepted&&!Appodeal.isLoaded(Appodeal.INTERSTITIAL)
+                    && !Appodeal.isPrecache(Appodeal.INTERSTITIAL))
             {
-                Appodeal.cache(3);
+                Appodeal.cache(Appodeal.INTERSTITIAL);
             }
         }
 
@@ -176,9 +176,9 @@ namespace MibeRix.Ads
         {
             bool showResult = false;
 
-            if (isGDPRAccepted&&Appodeal.isLoaded(3))
+            if (isGDPRAccepted&&Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
-                showResult = Appodeal.show(3);
+                showResult = Appodeal.show(Appodeal.INTERSTITIAL);
             }
 
             return showResult;
