@@ -182,13 +182,13 @@ namespace BadBump
             Toolbox.GetManager<AnalyticEvents>().StarLevel();
         }
         /// <summary>
-        /// The verdict waits two seconds in db so the burst effects can play out.
+        /// The verdict waits two seconds in GameOverDelayed so the burst effects can play out.
         /// </summary>
         public void GameOver()
         {
             GameUI.SetActive(false);
 
-            StartCoroutine(db());
+            StartCoroutine(GameOverDelayed());
         }
         public void RestartLevel()
         {
@@ -211,7 +211,7 @@ namespace BadBump
         /// Without an activated checkpoint there is nothing to revive at, so the level restarts
         /// immediately without the game-over screen.
         /// </summary>
-        IEnumerator db()
+        IEnumerator GameOverDelayed()
         {
             yield return new WaitForSeconds(2f);
             // Progress is measured after the delay, with whatever blobs remain at that moment.

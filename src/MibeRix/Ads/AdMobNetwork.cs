@@ -55,7 +55,7 @@ namespace MibeRix.Ads
 
         public Action<String, String> OnError { get; set; } = (a, b) => { };
         
-        private Dictionary<string, BannerView> bannerByTitle = new Dictionary<string, BannerView>();
+        private Dictionary<string, BannerView> bannerById = new Dictionary<string, BannerView>();
         
         public void Init(SimpleJSON.JSONNode paramsJson)
         {
@@ -405,14 +405,14 @@ namespace MibeRix.Ads
         #region BannerCallbacks
 
         /// <summary>
-        /// Despite the name, this is keyed by ad unit id; an entry is never removed, so SHOW from
-        /// ShowBanner is sent at most once per unit.
+        /// Keyed by ad unit id; an entry is never removed, so SHOW from ShowBanner is sent at most
+        /// once per unit.
         /// </summary>
-        private Dictionary<string, bool> isBannerShowedByTitle = new Dictionary<string, bool>();
+        private Dictionary<string, bool> isBannerShowedById = new Dictionary<string, bool>();
 
         private bool GetIsBannerShowedById(string id)
         {
-            return isBannerShowedByTitle.ContainsKey(id);
+            return isBannerShowedById.ContainsKey(id);
         }
 
         public void RequestAndShowBanner(string title = null)
@@ -428,9 +428,9 @@ namespace MibeRix.Ads
             BannerView bannerView;
 
             // A banner already created for this unit is shown instead of being loaded again.
-            if (bannerByTitle.ContainsKey(adUnitId))
+            if (bannerById.ContainsKey(adUnitId))
             {
-                bannerView = bannerByTitle[adUnitId];
+                bannerView = bannerById[adUnitId];
                 // Passes the title, not the unit id; ShowBanner resolves it to the same unit.
                 ShowBanner(title);
                 return;
@@ -438,7 +438,7 @@ namespace MibeRix.Ads
             
             bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
 
-            bannerByTitle.Add(adUnitId, bannerView);
+            bannerById.Add(adUnitId, bannerView);
 
             bannerView.OnAdLoaded += OnBannerLoaded;
             bannerView.OnAdFailedToLoad += OnBannerFailedToLoad;
@@ -458,15 +458,15 @@ namespace MibeRix.Ads
                 return;
             }
             
-            if (bannerByTitle.ContainsKey(adUnitId))
+            if (bannerById.ContainsKey(adUnitId))
             {
-                BannerView banner = bannerByTitle[adUnitId];
+                BannerView banner = bannerById[adUnitId];
                 
                 banner.Show();
 
                 if (banner.IsLoaded && !GetIsBannerShowedById(adUnitId))
                 {
-                    isBannerShowedByTitle.Add(adUnitId, true);
+                    isBannerShowedById.Add(adUnitId, true);
                     sendChange(AdType.BANNER, adUnitId, AdChangeType.SHOW);
                 }
             }
@@ -480,9 +480,9 @@ namespace MibeRix.Ads
                 return;
             }
             
-            if (bannerByTitle.ContainsKey(adUnitId))
+            if (bannerById.ContainsKey(adUnitId))
             {
-                BannerView banner = bannerByTitle[adUnitId];
+                BannerView banner = bannerById[adUnitId];
                 
                 banner.Hide();
             }
@@ -508,7 +508,7 @@ namespace MibeRix.Ads
                 
                 if (!GetIsBannerShowedById(adId))
                 {
-                    isBannerShowedByTitle.Add(adId, true);
+                    isBannerShowedById.Add(adId, true);
                 }
                 // Unlike ShowBanner, this sends SHOW on every load that is not hidden, even when
                 // it was already recorded.
