@@ -41,7 +41,7 @@ namespace BadBump
             }
         }
 
-        public void StarLevel()
+        public void StartLevel()
         {
             startLevel.Send();
         }

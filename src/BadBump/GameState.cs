@@ -179,7 +179,7 @@ namespace BadBump
             microTutorialUI.SetActive(false);
             IsPauseLevel.Value = false;
             IsCompleteLevel.Value = false;
-            Toolbox.GetManager<AnalyticEvents>().StarLevel();
+            Toolbox.GetManager<AnalyticEvents>().StartLevel();
         }
         /// <summary>
         /// The verdict waits two seconds in GameOverDelayed so the burst effects can play out.
