@@ -430,7 +430,6 @@ namespace MibeRix.Ads
             // A banner already created for this unit is shown instead of being loaded again.
             if (bannerById.ContainsKey(adUnitId))
             {
-                bannerView = bannerById[adUnitId];
                 // Passes the title, not the unit id; ShowBanner resolves it to the same unit.
                 ShowBanner(title);
                 return;
