@@ -18,6 +18,7 @@ namespace MibeRix.Ads
         private const string ANDROID = "ANDROID";
         private const string IOS = "IOS";
         private const string UNKNOWN = "unexpected_platform";
+        private const int AD_TYPES = Appodeal.INTERSTITIAL | Appodeal.BANNER_BOTTOM | Appodeal.REWARDED_VIDEO;
 
         private string platformKey;
         private string appKey;
@@ -67,7 +68,7 @@ namespace MibeRix.Ads
                 Appodeal.setLogLevel(Appodeal.LogLevel.None);
                 // Callbacks and disabled networks are set before initialize so they apply from the
                 // first load.
-                Appodeal.setAutoCache(Appodeal.INTERSTITIAL | Appodeal.BANNER_BOTTOM | Appodeal.REWARDED_VIDEO, false);
+                Appodeal.setAutoCache(AD_TYPES, false);
                 Appodeal.setRewardedVideoCallbacks(this);
                 Appodeal.setInterstitialCallbacks(this);
                 Appodeal.setBannerCallbacks(this);
@@ -76,7 +77,7 @@ namespace MibeRix.Ads
                 Appodeal.disableNetwork("facebook");
                 
                 // The same ad types are passed to setAutoCache and to initialize.
-                Appodeal.initialize(this.appKey, Appodeal.INTERSTITIAL | Appodeal.BANNER_BOTTOM | Appodeal.REWARDED_VIDEO, true);
+                Appodeal.initialize(this.appKey, AD_TYPES, true);
                 
                 InternalLog(getType().value+".Init");
             }
